@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Events;
+using System;
+
+[Serializable]
+public class CustomEvents : UnityEvent
+{
+    public CustomEvents()
+    {
+    }
+}

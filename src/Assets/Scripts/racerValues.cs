@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class racerValues
+{
+    public string player_Name;
+    public float race_Time;
+    public float top_Speed;
+}
