@@ -327,6 +327,7 @@ public class GameManager : MonoBehaviour
     {
         Current_Car = VM.newVehicle;
         _Inputs = Current_Car.GetComponent<Car_Inputs_Custom>();
+        Start_Acc = true;
         TriggerSystem.Timer = true;
         Current_Car.GetComponent<Rigidbody>().isKinematic = false;
         Current_Car.GetComponent<Rigidbody>().drag = 0;
