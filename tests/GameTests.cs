@@ -271,13 +271,10 @@ public class GameTests
     {
         foreach (bool playerHitsRestrict in new[] { true, false })
         {
-            Scenes.Load("race");
+            Launch();
             GameObject prompt = Make("Prompt", false);
             Obstacle(playerHitsRestrict ? 0 : 4).AddComponent<RestrictTrigger>();
             Obstacle(playerHitsRestrict ? 4 : 0).AddComponent<OnCollision>().Prompt = prompt;
-            PlayerLoop.Run(1);
-            UC.Accelerate(true);
-            UC.Race_Start();
             PlayerLoop.Run(3);
             Assert.Equal(playerHitsRestrict, UC.Restrict_Panel.activeSelf);
             Assert.Equal(!playerHitsRestrict, prompt.activeSelf);
