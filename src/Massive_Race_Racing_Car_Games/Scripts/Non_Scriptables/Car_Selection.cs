@@ -7,7 +7,7 @@ public class Car_Selection : MonoBehaviour
 {
 
     public float Distance;
-    private int CurretIndex = 0;
+    private int CurrentIndex = 0;
     public GameObject[] Cars;
 
     public GameObject Next_Btn;
@@ -74,9 +74,9 @@ public class Car_Selection : MonoBehaviour
         _initialHandlingFillAmount = 0;
         _initialAccelerationFillAmount = 0;
 
-        _finalTopSpeedFillAmount = topSpeed[CurretIndex];
-        _finalHandlingFillAmount = handling[CurretIndex];
-        _finalAccelerationHandlingFillAmount = acceleration[CurretIndex];
+        _finalTopSpeedFillAmount = topSpeed[CurrentIndex];
+        _finalHandlingFillAmount = handling[CurrentIndex];
+        _finalAccelerationHandlingFillAmount = acceleration[CurrentIndex];
         StartLerp();
 
         for (int i = 0; i < Unlocked_Index - 1; i++)
@@ -84,9 +84,9 @@ public class Car_Selection : MonoBehaviour
             Vector3 pos = transform.localPosition;
             pos.x -= Distance;
             transform.localPosition = pos;
-            CurretIndex++;
+            CurrentIndex++;
             Button_Sprite();
-            if (CurretIndex < Unlocked_Index)
+            if (CurrentIndex < Unlocked_Index)
             {
                 SelectCar_Btn.GetComponent<Button>().interactable = true;
             }
@@ -94,13 +94,13 @@ public class Car_Selection : MonoBehaviour
             {
                 SelectCar_Btn.GetComponent<Button>().interactable = false;
             }
-            _initialTopSpeedFillAmount = topSpeed[CurretIndex - 1];
-            _initialHandlingFillAmount = handling[CurretIndex - 1];
-            _initialAccelerationFillAmount = acceleration[CurretIndex - 1];
+            _initialTopSpeedFillAmount = topSpeed[CurrentIndex - 1];
+            _initialHandlingFillAmount = handling[CurrentIndex - 1];
+            _initialAccelerationFillAmount = acceleration[CurrentIndex - 1];
 
-            _finalTopSpeedFillAmount = topSpeed[CurretIndex];
-            _finalHandlingFillAmount = handling[CurretIndex];
-            _finalAccelerationHandlingFillAmount = acceleration[CurretIndex];
+            _finalTopSpeedFillAmount = topSpeed[CurrentIndex];
+            _finalHandlingFillAmount = handling[CurrentIndex];
+            _finalAccelerationHandlingFillAmount = acceleration[CurrentIndex];
             StartLerp();
         }
     }
@@ -122,12 +122,12 @@ public class Car_Selection : MonoBehaviour
         if (!inTransition)
         {
             StartCoroutine(_Wait());
-            if (CurretIndex < Cars.Length)
+            if (CurrentIndex < Cars.Length)
             {
                 iTween.MoveTo(gameObject, iTween.Hash("x", transform.localPosition.x - Distance, "time", 0.01f, "islocal", true, "easetype", iTween.EaseType.linear));
-                CurretIndex++;
+                CurrentIndex++;
                 Button_Sprite();
-                if (CurretIndex < Unlocked_Index)
+                if (CurrentIndex < Unlocked_Index)
                 {
                     SelectCar_Btn.GetComponent<Button>().interactable = true;
                 }
@@ -135,13 +135,13 @@ public class Car_Selection : MonoBehaviour
                 {
                     SelectCar_Btn.GetComponent<Button>().interactable = false;
                 }
-                _initialTopSpeedFillAmount = topSpeed[CurretIndex - 1];
-                _initialHandlingFillAmount = handling[CurretIndex - 1];
-                _initialAccelerationFillAmount = acceleration[CurretIndex - 1];
+                _initialTopSpeedFillAmount = topSpeed[CurrentIndex - 1];
+                _initialHandlingFillAmount = handling[CurrentIndex - 1];
+                _initialAccelerationFillAmount = acceleration[CurrentIndex - 1];
 
-                _finalTopSpeedFillAmount = topSpeed[CurretIndex];
-                _finalHandlingFillAmount = handling[CurretIndex];
-                _finalAccelerationHandlingFillAmount = acceleration[CurretIndex];
+                _finalTopSpeedFillAmount = topSpeed[CurrentIndex];
+                _finalHandlingFillAmount = handling[CurrentIndex];
+                _finalAccelerationHandlingFillAmount = acceleration[CurrentIndex];
                 StartLerp();
             }
         }
@@ -153,12 +153,12 @@ public class Car_Selection : MonoBehaviour
         if (!inTransition)
         {
             StartCoroutine(_Wait());
-            if (CurretIndex < Cars.Length)
+            if (CurrentIndex < Cars.Length)
             {
                 iTween.MoveTo(gameObject, iTween.Hash("x", transform.localPosition.x - Distance, "time", 0.25f, "islocal", true, "easetype", iTween.EaseType.linear));
-                CurretIndex++;
+                CurrentIndex++;
                 Button_Sprite();
-                if (CurretIndex < Unlocked_Index)
+                if (CurrentIndex < Unlocked_Index)
                 {
                     SelectCar_Btn.GetComponent<Button>().interactable = true;
                 }
@@ -166,13 +166,13 @@ public class Car_Selection : MonoBehaviour
                 {
                     SelectCar_Btn.GetComponent<Button>().interactable = false;
                 }
-                _initialTopSpeedFillAmount = topSpeed[CurretIndex - 1];
-                _initialHandlingFillAmount = handling[CurretIndex - 1];
-                _initialAccelerationFillAmount = acceleration[CurretIndex - 1];
+                _initialTopSpeedFillAmount = topSpeed[CurrentIndex - 1];
+                _initialHandlingFillAmount = handling[CurrentIndex - 1];
+                _initialAccelerationFillAmount = acceleration[CurrentIndex - 1];
 
-                _finalTopSpeedFillAmount = topSpeed[CurretIndex];
-                _finalHandlingFillAmount = handling[CurretIndex];
-                _finalAccelerationHandlingFillAmount = acceleration[CurretIndex];
+                _finalTopSpeedFillAmount = topSpeed[CurrentIndex];
+                _finalHandlingFillAmount = handling[CurrentIndex];
+                _finalAccelerationHandlingFillAmount = acceleration[CurrentIndex];
                 StartLerp();
             }
         }
@@ -184,12 +184,12 @@ public class Car_Selection : MonoBehaviour
         if (!inTransition)
         {
             StartCoroutine(_Wait());
-            if (CurretIndex > 0)
+            if (CurrentIndex > 0)
             {
                 iTween.MoveTo(gameObject, iTween.Hash("x", transform.localPosition.x + Distance, "time", 0.25f, "islocal", true, "easetype", iTween.EaseType.linear));
-                CurretIndex--;
+                CurrentIndex--;
                 Button_Sprite();
-                if (CurretIndex < Unlocked_Index)
+                if (CurrentIndex < Unlocked_Index)
                 {
                     SelectCar_Btn.GetComponent<Button>().interactable = true;
                 }
@@ -197,13 +197,13 @@ public class Car_Selection : MonoBehaviour
                 {
                     SelectCar_Btn.GetComponent<Button>().interactable = false;
                 }
-                _initialTopSpeedFillAmount = topSpeed[CurretIndex + 1];
-                _initialHandlingFillAmount = handling[CurretIndex + 1];
-                _initialAccelerationFillAmount = acceleration[CurretIndex + 1];
+                _initialTopSpeedFillAmount = topSpeed[CurrentIndex + 1];
+                _initialHandlingFillAmount = handling[CurrentIndex + 1];
+                _initialAccelerationFillAmount = acceleration[CurrentIndex + 1];
 
-                _finalTopSpeedFillAmount = topSpeed[CurretIndex];
-                _finalHandlingFillAmount = handling[CurretIndex];
-                _finalAccelerationHandlingFillAmount = acceleration[CurretIndex];
+                _finalTopSpeedFillAmount = topSpeed[CurrentIndex];
+                _finalHandlingFillAmount = handling[CurrentIndex];
+                _finalAccelerationHandlingFillAmount = acceleration[CurrentIndex];
                 StartLerp();
             }
         }
@@ -219,12 +219,12 @@ public class Car_Selection : MonoBehaviour
 
     void Button_Sprite()
     {
-        if (CurretIndex == 0)
+        if (CurrentIndex == 0)
         {
 
             Previous_Btn.GetComponent<Button>().interactable = false;
         }
-        else if (CurretIndex == Cars.Length - 1)
+        else if (CurrentIndex == Cars.Length - 1)
         {
             Next_Btn.GetComponent<Button>().interactable = false;
 
@@ -239,6 +239,6 @@ public class Car_Selection : MonoBehaviour
 
     public void Select_Car()
     {
-        GameManager.Car_Index = CurretIndex;
+        GameManager.Car_Index = CurrentIndex;
     }
 }
