@@ -269,7 +269,7 @@ public class GameManager : MonoBehaviour
     {
         playerValues.race_Time = time;
         int intTime = (int)time;
-        int minutes = intTime % 60;
+        int seconds = intTime % 60;
 
         float fraction = (time * 100);
         fraction = (fraction % 100);
@@ -278,7 +278,7 @@ public class GameManager : MonoBehaviour
             fraction = 0;
         }
 
-        string timeText = minutes.ToString("00") + " : " + fraction.ToString("00");
+        string timeText = seconds.ToString("00") + " : " + fraction.ToString("00");
 
         return timeText;
     }
@@ -429,7 +429,7 @@ public class GameManager : MonoBehaviour
         Continous_Acc = false;
         GameOver = false;
         Give_Boost = false;
-        Update_Meter = false; ;
+        Update_Meter = false;
         GameStart = false;
         Early_Shift = false;
         Perfect_Shift = false;
