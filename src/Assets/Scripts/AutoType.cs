@@ -23,8 +23,7 @@ public class AutoType : MonoBehaviour
     {
         for (int i = 0; i < story.Length; i++)
         {
-            string currentLine;
-            currentLine = story[i];
+            string currentLine = story[i];
 
             for (int j = 0; j < currentLine.Length; j++)
             {

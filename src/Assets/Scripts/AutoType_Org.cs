@@ -19,8 +19,7 @@ public class AutoType_Org : MonoBehaviour {
         txt.text = string.Empty;
         for (int i = 0; i < story.Length; i++)
         {
-            string currentLine;
-            currentLine = story[i];
+            string currentLine = story[i];
 
             for (int j = 0; j < currentLine.Length; j++)
             {
