@@ -93,9 +93,9 @@ public class TriggerSystem : MonoBehaviour {
         }
     }
 
-    IEnumerator IncreaseDrag(GameObject col)
+    IEnumerator IncreaseDrag(GameObject car)
     {
-        Rigidbody _rigidbody = col.GetComponent<Rigidbody>();
+        Rigidbody _rigidbody = car.GetComponent<Rigidbody>();
         GameManager.GM.TireScreech.GetComponent<AudioSource>().Play();
         GameManager.GM.Current_Car.GetComponent<Car_Inputs_Custom>().StartCoroutine("_tireScreech");
         for (int i = 0; i < 20; i++)
