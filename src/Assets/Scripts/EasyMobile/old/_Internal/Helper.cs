@@ -5,7 +5,4 @@ using System;
 [Serializable]
 public class CustomEvents : UnityEvent
 {
-    public CustomEvents()
-    {
-    }
 }
